@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public class FreeCoinsManager : MonoBehaviour {
+	public GameObject Btn_Like,Btn_Sub,Btn_Follow,Btn_Download;
+	public static FreeCoinsManager myScript;
+	/// <summary>
+	/// Hides each button whose flag key exists in PlayerPrefs; only the key's presence is checked,
+	/// not its stored value.
+	/// </summary>
+	void Start(){
+		myScript = this;
+		if(PlayerPrefs.HasKey(MyGamePrefs.Is_FreeCoinsLike)){
+			Btn_Like.SetActive(false);
+		}
+		if(PlayerPrefs.HasKey(MyGamePrefs.Is_FreeCoinsSub)){
+			Btn_Sub.SetActive(false);
+		}
+		if(PlayerPrefs.HasKey(MyGamePrefs.Is_FreeCoinsFollow)){
+			Btn_Follow.SetActive(false);
+		}
+		if(PlayerPrefs.HasKey(MyGamePrefs.Is_FreeCoinsDownload)){
+			Btn_Download.SetActive(false);
+		}
+	}
+	void Update(){
+	}
+	public void ReleaseCoins_Like(){
+		// Deactivating the button blocks repeated grants while this scene stays open.
+		Btn_Like.SetActive(false);
+		// GetInt returns 0 when no total is saved, so a first grant stores 500.
+		PlayerPrefs.SetInt(GlobalVariables.sTotalCoinsAvaliable, PlayerPrefs.GetInt (GlobalVariables.sTotalCoinsAvaliable) + 500);
+	}
+	public void ReleaseCoins_Sub(){
+		Btn_Sub.SetActive(false);
+		PlayerPrefs.SetInt(GlobalVariables.sTotalCoinsAvaliable, PlayerPrefs.GetInt (GlobalVariables.sTotalCoinsAvaliable) + 500);
+	}
+	public void ReleaseCoins_Follow(){
+		Btn_Follow.SetActive(false);
+		PlayerPrefs.SetInt(GlobalVariables.sTotalCoinsAvaliable, PlayerPrefs.GetInt (GlobalVariables.sTotalCoinsAvaliable) + 500);
+	}
+	public void ReleaseCoins_Download(){
+		Btn_Download.SetActive(false);
+		PlayerPrefs.SetInt(GlobalVariables.sTotalCoinsAvaliable, PlayerPrefs.GetInt (GlobalVariables.sTotalCoinsAvaliable) + 500);
+	}
+}
