@@ -78,7 +78,7 @@ public class BtnAct_AdsRelated : MonoBehaviour
 
     public void Call_Promo()
     {
-
+        AdsManager.Instance.ShowPromoPopup();
     }
 
     public void Puchase_Check(int Count)
