@@ -46,6 +46,7 @@ public class AdmobHandler : AdNetworkStandIn
 	void Awake ()
 	{
 		Instance = this;
+		// A new scene's SDK keeps no listeners from the scene before it.
 		VideoAdLoadStatusEvent = null;
 	}
 
