@@ -34,8 +34,9 @@ public static class Program
 		Add<FacebookHandler> ();
 		Add<PlayGameServicesHandler> ();
 		Add<Purchaser> ();
-		Add<MoreGamesPopupHandler> ().MoreGameButton = new GameObject ("MoreGameButton");
-		Engine.Find ("MoreGameButton").SetActive (false);
+		GameObject moreGameButton = new GameObject ("MoreGameButton");
+		moreGameButton.SetActive (false);
+		Add<MoreGamesPopupHandler> ().MoreGameButton = moreGameButton;
 		Add<AdsManager> ();
 		Add<BtnAct_AdsRelated> ();
 		Add<TrainSelectionHandler> ().selectedTrain = 2;
@@ -75,7 +76,7 @@ public static class Program
 			Engine.Run (float.Parse (words [1], CultureInfo.InvariantCulture));
 			return;
 		}
-		if (line.Trim () == "prefs") {
+		if (words.Length == 1 && words [0] == "prefs") {
 			foreach (var pref in PlayerPrefs.saved) {
 				Console.WriteLine (pref.Key + " = " + pref.Value);
 			}
