@@ -273,7 +273,7 @@ public class AdsManager : ReadXML
 	{
 		currentRewardType = type;
 		if (isUnityVideoOnTop) {
-			if ((type != RewardType.None && !UnityVideoHandler.Instance.ShowRewardedAd ()) || !UnityVideoHandler.Instance.ShowSkippableAd ()) {
+			if (type != RewardType.None ? !UnityVideoHandler.Instance.ShowRewardedAd () : !UnityVideoHandler.Instance.ShowSkippableAd ()) {
 				if (!VungleAdsHandler.Instance.ShowRewardAd ()) {
 					AdmobHandler.Instance.RequestRewardBasedVideo ();
 				}
@@ -302,7 +302,7 @@ public class AdsManager : ReadXML
 
 			break;
 		case RewardType.Coins:
-			PlayerPrefs.SetInt (GlobalVariables.sTotalCoinsAvaliable, PlayerPrefs.GetInt (GlobalVariables.sTotalCoinsAvaliable) + 500);
+			AddCoins (500);
 			ShowToast ("Congratulations you got 500 Coins!");
 			break;
 		case RewardType.Unlock:

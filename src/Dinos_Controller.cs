@@ -217,7 +217,7 @@ public class Dinos_Controller : MonoBehaviour{
 			else
 				m_CurrentDinoState = Dino_State.Walk;
 
-			transform.position = Vector3.MoveTowards (transform.position, Endpoint.transform.position, mf_WalkSpeed * Time.deltaTime);
+			transform.position = Vector3.MoveTowards (transform.position, Endpoint.transform.position, mf_RunSpeed * Time.deltaTime);
 		}
 	}
 

@@ -188,8 +188,10 @@ public class GameTests
 		Assert.Equal (500, Coins);
 		Assert.Equal (1, UnityVideoHandler.Instance.adsShown);
 		AdsManager.Instance.isUnityVideoOnTop = true;
+		Run ("BtnAct_AdsRelated Call_RewardVideo 0");
+		Assert.Equal (2, UnityVideoHandler.Instance.adsShown);
 		Run ("UnityVideoHandler SetHasAd false", "BtnAct_AdsRelated Call_RewardVideo 0");
-		Assert.Equal (1000, Coins);
+		Assert.Equal (1500, Coins);
 		Assert.Equal (1, VungleAdsHandler.Instance.adsShown);
 	}
 
@@ -265,7 +267,7 @@ public class GameTests
 		Assert.Contains (Dino.m_CurrentDinoState, new[] { Dinos_Controller.Dino_State.Idle, Dinos_Controller.Dino_State.Eat });
 		Run ("wait 3.5");
 		Assert.True (Vector3.Distance (Dino.transform.position, Dino.Target.transform.position) <= 0.3f);
-		Run ("wait 3");
+		Run ("wait 1.5");
 		Assert.True (Vector3.Distance (Dino.transform.position, Dino.Endpoint.transform.position) <= 0.3f);
 		Assert.Contains (Dino.m_CurrentDinoState, new[] { Dinos_Controller.Dino_State.Idle, Dinos_Controller.Dino_State.Eat });
 	}
