@@ -7,7 +7,6 @@ public class BtnAct_AdsRelated : MonoBehaviour
 
     private void Awake()
     {
-        // The last instance to wake becomes the static reference.
         myScript = this;
     }
 
@@ -25,7 +24,6 @@ public class BtnAct_AdsRelated : MonoBehaviour
 
     public void Call_Authenticate()
     {
-        // One button toggles sign-in: it logs out when signed in and otherwise starts a login.
         if (PlayGameServicesHandler.Instance.IsSignedIn())
         {
             PlayGameServicesHandler.Instance.Logout();
@@ -34,8 +32,6 @@ public class BtnAct_AdsRelated : MonoBehaviour
         {
             PlayGameServicesHandler.Instance.AuthenticateOrLogin(SignInEvent.None);
         }
-        // Runs after either branch, so the menu rechecks sign-in state after both a logout and a
-        // login attempt.
         MenuPageHandler.Instance.CheckSignInDelay();
     }
 
@@ -93,12 +89,8 @@ public class BtnAct_AdsRelated : MonoBehaviour
 
     public void FreeCoins_FBLike()
     {
-        // Only the key's presence is checked, never its value, so each follow reward is paid once
-        // while saved prefs last; later taps do nothing.
         if (!PlayerPrefs.HasKey(MyGamePrefs.Is_FreeCoinsLike))
         {
-            // The flag is set before the page opens and the coins are released, and the grant does
-            // not depend on the player actually following the page.
             PlayerPrefs.SetString(MyGamePrefs.Is_FreeCoinsLike, "true");
             Application.OpenURL("https://www.facebook.example/studiosolutions/");
             FreeCoinsManager.myScript.ReleaseCoins_Like();
@@ -128,7 +120,6 @@ public class BtnAct_AdsRelated : MonoBehaviour
 
     public void FreeCoins_DownloadGame()
     {
-        // Grants coins without opening any page.
         if (!PlayerPrefs.HasKey(MyGamePrefs.Is_FreeCoinsDownload))
         {
             PlayerPrefs.SetString(MyGamePrefs.Is_FreeCoinsDownload, "true");
@@ -138,8 +129,6 @@ public class BtnAct_AdsRelated : MonoBehaviour
 
     public void Call_RewardVideo(int Count)
     {
-         // Count selects the reward: 0 coins, 1 unlock, 2 resume, 3 reset time. Any other value
-         // shows no video.
          switch (Count)
         {
             case 0: //Coins:

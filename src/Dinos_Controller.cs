@@ -146,10 +146,7 @@ public class Dinos_Controller : MonoBehaviour{
         //Animator
         Dino_Animator = this.GetComponent<Animator>();
 
-        // Only a dinosaur that starts in Idle or Run ever moves. Any other starting state stays in
-        // place.
         if (m_CurrentDinoState == Dino_State.Idle || m_CurrentDinoState == Dino_State.Run) {
-            // Called every 0.01 s after mf_StartDelay seconds until it cancels itself.
             InvokeRepeating("MoveTo_Point", mf_StartDelay, 0.01f);
         }
             
@@ -173,8 +170,6 @@ public class Dinos_Controller : MonoBehaviour{
     ///Dinosaus movements while arriving and waiting for train.
     ///</summary>
     IEnumerator MakewayforTrain(){
-		// The dinosaur leaves after mf_WaitTime plus mf_StartDelay. For example, 3 s plus 2 s
-		// gives 5 s.
 		yield return new WaitForSeconds(mf_WaitTime);
 		InvokeRepeating ("MoveDinoaway", mf_StartDelay, 0.01f);
 	}
@@ -184,18 +179,13 @@ public class Dinos_Controller : MonoBehaviour{
     ///</summary>
     private void MoveDinoaway () {
 
-		// This is set on every call, so the check further down always keeps Run on the way to the
-		// endpoint.
 		m_CurrentDinoState = Dino_State.Run;
 
         StopCoroutine("MakewayforTrain");
-        // This resets the animation speed on every call, until arrival sets it to 0.25.
         Dino_Animator.speed = 1;
         transform.LookAt (Endpoint.transform);
 
         Distance = Vector3.Distance (transform.position, Endpoint.transform.position);
-		// Arrival uses a 0.3-unit tolerance. Cancelling here stops further calls, so the Idle or
-		// Eat state chosen below is kept.
 		if (Distance <= 0.3f) {
 			CancelInvoke ("MoveDinoaway");
 
@@ -229,8 +219,6 @@ public class Dinos_Controller : MonoBehaviour{
 
 		Distance = Vector3.Distance (transform.position, Target.transform.position);
 
-		// Animspeed_Walk is applied only while the state is still Idle. After the first step the
-		// state is Walk, so this happens once.
 		if (m_CurrentDinoState == Dino_State.Idle) {
             Dino_Animator.speed = Animspeed_Walk;
 		}
@@ -238,7 +226,6 @@ public class Dinos_Controller : MonoBehaviour{
 			CancelInvoke ("MoveTo_Point");
 			// Random from 0 to 1
 			int RandomCount = Random.Range (0, 2);
-			// The integer overload excludes the upper bound, so this is 0 or 1 with even odds.
 			if (RandomCount == 0) {
 				m_CurrentDinoState = Dino_State.Idle;
                 Dino_Animator.speed = 0.25f;
@@ -256,8 +243,6 @@ public class Dinos_Controller : MonoBehaviour{
 			else
 				m_CurrentDinoState = Dino_State.Walk;
 
-            // MoveTowards never passes the target. Each step is mf_WalkSpeed times deltaTime; for
-            // example, 2 times 0.02 moves 0.04 units.
             transform.position = Vector3.MoveTowards(transform.position, Target.transform.position, mf_WalkSpeed * Time.deltaTime);
             
 		}

@@ -3,10 +3,6 @@ using UnityEngine;
 public class FreeCoinsManager : MonoBehaviour {
 	public GameObject Btn_Like,Btn_Sub,Btn_Follow,Btn_Download;
 	public static FreeCoinsManager myScript;
-	/// <summary>
-	/// Hides each button whose flag key exists in PlayerPrefs; only the key's presence is checked,
-	/// not its stored value.
-	/// </summary>
 	void Start(){
 		myScript = this;
 		if(PlayerPrefs.HasKey(MyGamePrefs.Is_FreeCoinsLike)){
@@ -25,9 +21,7 @@ public class FreeCoinsManager : MonoBehaviour {
 	void Update(){
 	}
 	public void ReleaseCoins_Like(){
-		// Deactivating the button blocks repeated grants while this scene stays open.
 		Btn_Like.SetActive(false);
-		// GetInt returns 0 when no total is saved, so a first grant stores 500.
 		PlayerPrefs.SetInt(GlobalVariables.sTotalCoinsAvaliable, PlayerPrefs.GetInt (GlobalVariables.sTotalCoinsAvaliable) + 500);
 	}
 	public void ReleaseCoins_Sub(){
