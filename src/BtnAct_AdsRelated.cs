@@ -77,9 +77,9 @@ public class BtnAct_AdsRelated : MonoBehaviour
         AdsManager.Instance.ShowPromoPopup();
     }
 
-    public void Puchase_Check(int Count)
+    public void Puchase_Check(int productIndex)
     {
-        Purchaser.Instance.BuyProductID(Count);
+        Purchaser.Instance.BuyProductID(productIndex);
     }
 
     public void Call_FBWithOutId()
@@ -127,9 +127,9 @@ public class BtnAct_AdsRelated : MonoBehaviour
         }
     }
 
-    public void Call_RewardVideo(int Count)
+    public void Call_RewardVideo(int rewardIndex)
     {
-         switch (Count)
+         switch (rewardIndex)
         {
             case 0: //Coins:
                 AdsManager.Instance.ShowRewardedVideo(RewardType.Coins);
